@@ -35,6 +35,7 @@ namespace EnergWatchITService
         private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
+            this.CanShutdown = true;
             this.ServiceName = "EnergyWatchITService";
         }
         private System.ServiceProcess.ServiceController service = new System.ServiceProcess.ServiceController("EnergyWatchITService");
@@ -48,6 +49,14 @@ namespace EnergWatchITService
 
         protected override void OnStart(string[] args)
         {
+            try
+            {
+                SystemUsage.SystemStartup();
+                this.EventLog.WriteEntry("Up time this week: " + SystemUsage.DisplayWeeklyUpTime());
+            }
+            catch (Exception)
+            {
+            }
             try
             {                
                 strScheduleShutdown = args[0];
@@ -79,6 +88,7 @@ namespace EnergWatchITService
             }
             
             ShutdownActive.SetShutdownStatus(true);
+            SystemUsage.SystemShutdown();
             base.OnShutdown();
         }//End OnShutdown
     }
