@@ -24,7 +24,7 @@ namespace EnergWatchITService
                     }
                     finally
                     {
-                        CheckScheduleTime();
+                        if (TaskDateTime != default(DateTime)) CheckScheduleTime();
                     }
                 }                   
             }//end overall try

@@ -86,8 +86,8 @@ namespace EnergyWatchIT
                     }
                     finally
                     {
-                        // Runs from finally, so the time check happens even when parsing fails.
-                        CheckScheduleTime();
+                        // Runs from finally, but only when the time text parsed.
+                        if (TaskDateTime != default(DateTime)) CheckScheduleTime();
                     }
                 }
             }
