@@ -63,13 +63,13 @@ namespace EnergWatchITservice
             if (!File.Exists(path)) return;
             DirectoryInfo info = new DirectoryInfo(path);
             DirectorySecurity dsec = info.GetAccessControl();
-            string usr = System.Environment.UserDomainName;
+            string usr = System.Security.Principal.WindowsIdentity.GetCurrent().Name;
 
             System.Diagnostics.ProcessStartInfo procStartInfo = new System.Diagnostics.ProcessStartInfo();
             procStartInfo.Verb = "runas";
             procStartInfo.FileName = Environment.GetFolderPath(Environment.SpecialFolder.System) + "\\icacls.exe";
             path = "\"" + path + "\"";
-            procStartInfo.Arguments = path + " /grant Everyone:f";
+            procStartInfo.Arguments = path + " /grant \"" + usr + "\":f";
             procStartInfo.WindowStyle = ProcessWindowStyle.Hidden;
             procStartInfo.RedirectStandardOutput = true;
             procStartInfo.UseShellExecute = false;
@@ -78,9 +78,10 @@ namespace EnergWatchITservice
 
             try
             {
-                System.Diagnostics.Process Process = new Process();
-                Process = System.Diagnostics.Process.Start(procStartInfo);
-                Process.WaitForExit(30000);
+                using (System.Diagnostics.Process Process = System.Diagnostics.Process.Start(procStartInfo))
+                {
+                    Process.WaitForExit(30000);
+                }
             }
             catch (Exception)
             {
