@@ -44,7 +44,7 @@ namespace EnergWatchITservice
                 try
                 {
                     XmlNode root = doc.SelectSingleNode("//configuration/applicationSettings");
-                    string appSettings = root.ChildNodes.Item(0).InnerXml.ToString();
+                    string appSettings = root.ChildNodes.Item(0).InnerXml;
                     string appsettingsnew = appSettings.Replace("PCPrefix", "DEMO");
                     root.ChildNodes.Item(0).InnerXml = appsettingsnew;
                     doc.Save(ProjectInstaller.getConfigFilePath());
@@ -105,7 +105,7 @@ namespace EnergWatchITservice
                 try
                 {
                     XmlNode root = doc.SelectSingleNode("//configuration/applicationSettings");
-                    string appSettings = root.ChildNodes.Item(0).InnerXml.ToString();
+                    string appSettings = root.ChildNodes.Item(0).InnerXml;
                     string appsettingsnew = appSettings.Replace("PCPrefix", "DEMO");
                     root.ChildNodes.Item(0).InnerXml = appsettingsnew;
                     doc.Save(getConfigFilePath());
@@ -211,7 +211,7 @@ namespace EnergWatchITservice
                     }
                     break;
             }
-            return osName.ToString() == "Windows Vista";
+            return osName == "Windows Vista";
         }//end isWin7
     }
 }
