@@ -11,12 +11,11 @@ namespace EnergWatchITService
         {
             try
             {//start overall try
-                strTemp = strScheduleShutdown;
-                if (strTemp.Substring(0, 1) == "A")
+                if (strScheduleShutdown.Substring(0, 1) == "A")
                 {
                     try
                     {
-                        DateTimeDetails = strTemp.Substring(1);
+                        DateTimeDetails = strScheduleShutdown.Substring(1);
                         TaskDateTime = DateTime.Parse(DateTimeDetails);
                     }
                     catch (Exception)
@@ -36,7 +35,7 @@ namespace EnergWatchITService
 
         public static bool Shutdowncheck = false;
         private string DateTimeDetails;
-        private string strTemp; private DateTime TaskDateTime;
+        private DateTime TaskDateTime;
         
         // Implement IDisposable.
         // Do not make this method virtual.

@@ -14,7 +14,7 @@ namespace EnergyWatchIT
     {
         private string DateTimeDetails;
         private string SystemDay;
-        private string strTemp;
+        private string strScheduleShutdown;
         private DateTime TaskDateTime;
         #region Destructor and Dispose
 
@@ -70,15 +70,15 @@ namespace EnergyWatchIT
             try
             {
                 stamp = DateTime.Now;
-                strTemp = Settings.Default.scheduledShutDown;
+                strScheduleShutdown = Settings.Default.scheduledShutDown;
                 // The first character is the active marker and the rest is the time text. An empty
                 // or null setting throws here, which leads to the catch that writes the default
                 // file.
-                if (strTemp.Substring(0, 1) == "A" && Settings.Default.validrun == true)
+                if (strScheduleShutdown.Substring(0, 1) == "A" && Settings.Default.validrun == true)
                 {
                     try
                     {
-                        DateTimeDetails = strTemp.Substring(1, strTemp.Length - 1);
+                        DateTimeDetails = strScheduleShutdown.Substring(1, strScheduleShutdown.Length - 1);
                         TaskDateTime = DateTime.Parse(DateTimeDetails);
                     }
                     catch (Exception)
