@@ -26,7 +26,7 @@ namespace EnergWatchITService
         public static void SystemShutdown()
         {
             usageList thelist = LoadFromDisk();
-            int count = thelist.getListCount();
+            int count = thelist.getLastIndex();
             while (count >= 0)
             {
                 if (thelist.getItem(count).getShutdownTime() == DateTime.Parse("28 september 1975"))

@@ -29,7 +29,7 @@ namespace EnergWatchITService
 
         }//End GetObjectData
 
-        public int getListCount()
+        public int getLastIndex()
         {
             return this.lstRecords.Count - 1;
         }
@@ -47,7 +47,7 @@ namespace EnergWatchITService
             System.Globalization.Calendar cal = dfi.Calendar;
 
             int iWeek = cal.GetWeekOfYear(DateTime.Now, dfi.CalendarWeekRule, dfi.FirstDayOfWeek);
-            int count = getListCount();
+            int count = getLastIndex();
             while (count >= 0)
             {
                 if (iWeek == lstRecords[count].getWeekNumber())

@@ -68,7 +68,7 @@ public class ServiceTests
         usageList list;
         using (Stream stream = File.OpenRead(file))
             list = (usageList)new BinaryFormatter().Deserialize(stream);
-        Assert.Equal(0, list.getListCount());
+        Assert.Equal(0, list.getLastIndex());
         Assert.True(list.getItem(0).getShutdownTime() > list.getItem(0).getStartupTime());
         string total = SystemUsage.DisplayWeeklyUpTime();
         Assert.StartsWith("0 Days,0 Hours,0 Mins,", total);
